@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ClosableTablet : MonoBehaviour
+{
+	private void CloseByKey()
+	{
+		GetComponentInParent<TabletCanvas>().CloseTabletByKey();
+	}
+}

@@ -1,0 +1,13 @@
+[System.Serializable]
+public enum EmployeeType {
+    ANALYST,
+    CLERK,
+    LUCKY_GUY,
+    PROFILER,
+    ADVERTISER,
+    BOUNCER,
+    EXPERT,
+    RESTORER,
+    BRAINWASHER,
+    FORGER
+}

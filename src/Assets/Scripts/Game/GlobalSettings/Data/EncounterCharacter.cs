@@ -1,0 +1,8 @@
+[System.Serializable]
+public enum EncounterCharacter {
+    AVATAR,
+    POLICEMAN,
+    WINGMAN,
+    BUREAUCRAT,
+    MICKEY
+}

@@ -1,0 +1,9 @@
+[System.Serializable]
+public enum EndGameType {
+    NONE,
+    WIN_CASH,
+    WIN_LEVEL, 
+    WIN_DAYS,
+    LOSE_CASH,
+    DEMO
+}

@@ -1,0 +1,7 @@
+[System.Serializable]
+public enum GamePhase {
+    NULL,
+	StartDay,
+	MainGame,
+	EndDay
+}

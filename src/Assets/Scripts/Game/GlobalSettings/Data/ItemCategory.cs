@@ -1,0 +1,9 @@
+[System.Serializable]
+public enum ItemCategory {
+    CULTURE = 1,
+    APPAREL,
+    HOME,
+    WEAPON,
+    LEISURE,
+    HOLIDAY,
+}

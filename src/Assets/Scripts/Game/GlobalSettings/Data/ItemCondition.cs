@@ -1,0 +1,7 @@
+[System.Serializable]
+public enum ItemCondition {
+    TERRIBLE,
+    BAD,
+    GOOD,
+    VERY_GOOD
+}

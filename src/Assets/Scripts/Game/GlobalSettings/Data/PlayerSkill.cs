@@ -1,0 +1,7 @@
+[System.Serializable]
+public enum PlayerSkill {
+    CHARISMA,
+    COMPETENCE,
+    INSIGHT,
+    LUCK
+}

@@ -1,0 +1,9 @@
+[System.Serializable]
+public enum Rarity {
+    COMMON = 0,
+	UNCOMMON,
+   	RARE,
+   	EPIC,
+   	LEGENDARY,
+   	MYTHIC
+}

@@ -1,0 +1,8 @@
+[System.Serializable]
+public enum ReputationLevel {
+    CRIMINAL,
+    DISHONEST,
+    SUSPECT,
+    HONEST,
+    RESPECTABLE
+}

@@ -1,0 +1,7 @@
+public enum StampType {
+    ESTIMATED,
+    FAKE,
+    PAWNED,
+	STOLEN,
+    ON_AUCTION
+}

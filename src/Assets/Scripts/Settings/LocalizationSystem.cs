@@ -1,0 +1,5 @@
+namespace Localization {
+	public enum TextType {
+		None, UiText, MeshText, TextMeshPro
+	}
+}

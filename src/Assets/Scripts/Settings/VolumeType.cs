@@ -1,0 +1,4 @@
+public enum VolumeType {
+    FX = 1,
+    MUSIC = 2
+}

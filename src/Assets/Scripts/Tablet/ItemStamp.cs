@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class ItemStamp : MonoBehaviour
+{
+    public void InfoButton(int stampType)
+    {
+        AllWindowsCanvas.Instance.ShowGenericWindow("",
+            TextService.GetStampInfoDescriptio((StampType)stampType), true);
+    }
+}

@@ -1,0 +1,44 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+[Serializable]
+public class SerializableDictionary<TKey, TValue> : Dictionary<TKey, TValue>, ISerializationCallbackReceiver
+{
+
+	[SerializeField]
+	private List<TKey> keys = new List<TKey>();
+
+	[SerializeField]
+	private List<TValue> values = new List<TValue>();
+
+	public void OnBeforeSerialize()
+	{
+		keys.Clear();
+		values.Clear();
+		using (var enumerator = GetEnumerator())
+		{
+			while (enumerator.MoveNext())
+			{
+				var pair = enumerator.Current;
+				keys.Add(pair.Key);
+				values.Add(pair.Value);
+			}
+		}
+	}
+
+	public void OnAfterDeserialize()
+	{
+		Clear();
+
+		if (keys.Count != values.Count)
+		{
+			throw new Exception(string.Format("there are {0} keys and {1} values after deserialization. Make sure that both key and value types are serializable.", keys.Count, values.Count));
+		}
+
+		for (int i = 0; i < keys.Count; i++)
+		{
+			Add(keys[i], values[i]);
+		}
+	}
+}

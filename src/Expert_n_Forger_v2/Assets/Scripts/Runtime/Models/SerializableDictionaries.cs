@@ -1,0 +1,2 @@
+[System.Serializable]
+public class LifetimeStatSerializableDictionary : SerializableDictionary<GameStatType, long> { }

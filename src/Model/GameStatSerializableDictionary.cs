@@ -1,0 +1,4 @@
+using System;
+
+[Serializable]
+public class GameStatSerializableDictionary : SerializableDictionary<GameStatType, GameStatValues> {}
