@@ -258,7 +258,7 @@ public class DataService
         allGeneralitySurnamesList = new List<string>();
         foreach (var generality in result)
         {
-            if (generality.Gender == Gender.MALE)
+            if (generality.Gender == Gender.M)
             {
                 allGeneralityMaleNamesList.Add(generality.Name);
             }
@@ -281,7 +281,7 @@ public class DataService
         }
         else
         {
-            result.Gender = Utils.CoinToss() ? Gender.MALE : Gender.FEMALE;
+            result.Gender = Utils.CoinToss() ? Gender.M : Gender.F;
         }
 
         var name = FindRandomGeneralityNameBySex(result.Gender);
@@ -295,7 +295,7 @@ public class DataService
 
     private string FindRandomGeneralityNameBySex(Gender sex)
     {
-        if (sex == Gender.MALE)
+        if (sex == Gender.M)
         {
             return allGeneralityMaleNamesList.ToList().ElementAt(Utils.GetRandomIndexForList(allGeneralityMaleNamesList.Count));
         }

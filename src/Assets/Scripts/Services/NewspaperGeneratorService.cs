@@ -36,20 +36,20 @@ public static class NewspaperGeneratorService
         var numberOfActiveEmployees = GetRandomNumberOfEmployeeForNewspaperArticles(isActive: true);
         var numberOfPassiveEmployees = GetRandomNumberOfEmployeeForNewspaperArticles(isActive: false);
         
-        var employeeTypeListActive = EmployeeTypeMethods.GetEmployeeTypeList(isActive:true);
-        var employeeTypeListPassive = EmployeeTypeMethods.GetEmployeeTypeList(isActive:false);
+        var employeeTypeListActive = EmployeeTypeMethods.GetEmployeeTypeList(active:true);
+        var employeeTypeListPassive = EmployeeTypeMethods.GetEmployeeTypeList(active:false);
 
         for (int i = 1; i <= numberOfActiveEmployees; i++)
         {
             var randomElementIndex = Utils.GetRandomIndexForList(employeeTypeListActive.Count);
-            employees.Add(EmployeeGeneratorService.GenerateNewEmployee(isActive: true, fameLevel, employeeTypeListActive.ElementAt(randomElementIndex)));
+            employees.Add(EmployeeGeneratorService.GenerateNewEmployee(active: true, fameLevel, employeeTypeListActive.ElementAt(randomElementIndex)));
             employeeTypeListActive.RemoveAt(randomElementIndex);
         }
 
         for (int i = 1; i <= numberOfPassiveEmployees; i++)
         {
             var randomElementIndex = Utils.GetRandomIndexForList(employeeTypeListPassive.Count);
-            employees.Add(EmployeeGeneratorService.GenerateNewEmployee(isActive: false, fameLevel, employeeTypeListPassive.ElementAt(randomElementIndex)));
+            employees.Add(EmployeeGeneratorService.GenerateNewEmployee(active: false, fameLevel, employeeTypeListPassive.ElementAt(randomElementIndex)));
             employeeTypeListPassive.RemoveAt(randomElementIndex);
         }
 

@@ -22,7 +22,7 @@ public static class Utils
 		return "{" + string.Join(",", list.Select(k => k.ToString()).ToArray()) + "}";
 	}
 	
-	public static string DictionaryToString<TKey, TValue>(IDictionary<TKey, TValue> dictionary)
+	public static string DictionaryToString<TKey, TValue>(this IDictionary<TKey, TValue> dictionary)
 	{
 		return "{" + string.Join(", ", dictionary.Select(kv => kv.Key + "=" + kv.Value).ToArray()) + "}";
 	}

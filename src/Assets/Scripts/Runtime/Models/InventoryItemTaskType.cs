@@ -1,16 +1,6 @@
 using System;
 using UnityEngine;
 
-public enum InventoryItemTaskType
-{
-    RESTORE,
-    ESTIMATE,
-    ESTIMATE_WITH_TREASURE,
-    FORGE,
-    PAWN_ESCAPE,
-    PAWN_RETURN,
-}
-
 public static class InventoryItemTaskTypeMethods
 {
     public static InventoryItemTaskType ParseItemTaskType(string inventoryItemTaskTypeString)

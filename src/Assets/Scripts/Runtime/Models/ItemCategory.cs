@@ -2,17 +2,6 @@ using System;
 using Localization;
 using UnityEngine;
 
-public enum ItemCategory
-{
-    CULTURE,
-    DESIGN,
-    SCIENCE,
-    ART,
-    MILITARY,
-    TECH,
-    JEWELRY,
-}
-
 public static class ItemCategoryMethods
 {
     public static ItemCategory ParseItemCategory(string itemCategoryString)

@@ -2,14 +2,6 @@ using System;
 using Localization;
 using UnityEngine;
 
-public enum ItemCondition
-{
-    TERRIBLE,
-    BAD,
-    GOOD,
-    VERY_GOOD
-}
-
 public static class ItemConditionMethods
 {
     private static readonly Color COLOR_TERRIBLE = new Color32(195, 49, 49, 255);

@@ -290,7 +290,7 @@ shop.GetCustomerBonusByAdvertiser(), GetActiveEncounterEffectCustomerQueueModifi
 
         for (int i = 0; i < customerNumber; i++)
         {
-            Customer customer = CustomerGeneratorService.GenerateNewCustomer(this.FameLevel, shop, GetActualPlayerSkillValue(PlayerSkill.INSIGHT));
+            Customer customer = CustomerGeneratorService.GenerateNewCustomer(this.FameLevel, shop, GetActualPlayerSkillValue(PlayerSkill.INSIGHT), false);
             
             newCustomers.Add(customer);
         }

@@ -62,7 +62,7 @@ public static class EncounterGeneratorService
                     }
                 }                
             }
-            if(validEncounters.Count == 0 && selectedRarity > Rarity.NONE)
+            if(validEncounters.Count == 0 && selectedRarity >= Rarity.COMMON)
             {
                 Debug.LogWarning("No valid encounter with isPositive = " + isPositiveEncounter + " and rarity = " + selectedRarity + " in current game state! Lowering rarity...");
                 selectedRarity -= 1; 
@@ -70,7 +70,7 @@ public static class EncounterGeneratorService
             {
                 break;
             }
-        }while (validEncounters.Count == 0 && selectedRarity > Rarity.NONE);
+        }while (validEncounters.Count == 0 && selectedRarity >= Rarity.COMMON);
 
         if (validEncounters.Count == 0)
         {
