@@ -13,6 +13,15 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class SerializeField : Attribute { }
 
+	/// <summary>The components AddComponent adds first when the object lacks them, as Unity does.</summary>
+	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+	public sealed class RequireComponent : Attribute
+	{
+		public Type m_Type0;
+
+		public RequireComponent(Type requiredComponent) => m_Type0 = requiredComponent;
+	}
+
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class HeaderAttribute : Attribute
 	{
@@ -35,6 +44,19 @@ namespace UnityEngine
 	{
 		void OnBeforeSerialize();
 		void OnAfterDeserialize();
+	}
+
+	public class UnityException : SystemException
+	{
+		public UnityException() { }
+		public UnityException(string message) : base(message) { }
+		public UnityException(string message, Exception innerException) : base(message, innerException) { }
+	}
+
+	public class MissingComponentException : SystemException
+	{
+		public MissingComponentException() { }
+		public MissingComponentException(string message) : base(message) { }
 	}
 
 	public static class Debug
@@ -207,10 +229,11 @@ namespace UnityEngine
 		public static string dataPath => Path.Combine(Directory.GetCurrentDirectory(), "Assets");
 		public static string streamingAssetsPath => Path.Combine(dataPath, "StreamingAssets");
 
-		/// <summary>Settable here (the host and the tests point it at a folder of theirs); a per-user folder by default.</summary>
+		/// <summary>Settable here (the host and the tests point it at a folder of theirs); a per-user folder by default.
+		/// As in Unity, the folder exists.</summary>
 		public static string persistentDataPath
 		{
-			get => persistentPath ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), companyName, productName);
+			get => Directory.CreateDirectory(persistentPath ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), companyName, productName)).FullName;
 			set => persistentPath = value;
 		}
 

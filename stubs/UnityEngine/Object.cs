@@ -127,6 +127,11 @@ namespace UnityEngine
 
 		public Component AddComponent(Type componentType)
 		{
+			foreach (RequireComponent required in componentType.GetCustomAttributes<RequireComponent>(true)) {
+				if (GetComponent(required.m_Type0) == null) {
+					AddComponent(required.m_Type0);
+				}
+			}
 			var component = (Component)Activator.CreateInstance(componentType, true);
 			component.Attach(this);
 			Components.Add(component);
@@ -470,6 +475,8 @@ namespace UnityEngine
 		public Transform root => parentTransform == null ? this : parentTransform.root;
 		public int childCount => Children.Count;
 
+		public void Translate(Vector3 translation) => localPosition += translation;
+
 		public void SetParent(Transform newParent, bool worldPositionStays = true)
 		{
 			parentTransform?.Children.Remove(this);
@@ -507,7 +514,7 @@ namespace UnityEngine
 
 	public class RectTransform : Transform
 	{
-		public Vector2 anchoredPosition { get; set; }
+		public Vector2 anchoredPosition { get => localPosition; set => localPosition = new Vector3(value.x, value.y, localPosition.z); }
 		public Vector2 sizeDelta { get; set; } = new Vector2(100, 100);
 		public Rect rect => new Rect(0, 0, sizeDelta.x, sizeDelta.y);
 	}

@@ -87,6 +87,7 @@ namespace UnityEngine
 
 	public class Camera : Behaviour
 	{
+		public float orthographicSize { get; set; } = 5f;
 		public static Camera main => FindObjectOfType<Camera>();
 	}
 
@@ -108,6 +109,7 @@ namespace UnityEngine.UI
 	{
 		public Color color { get; set; } = Color.white;
 		public bool raycastTarget { get; set; } = true;
+		public RectTransform rectTransform => (RectTransform)transform;
 	}
 
 	public class Image : Graphic
@@ -122,10 +124,19 @@ namespace UnityEngine.UI
 	{
 		public bool interactable { get; set; } = true;
 		public Graphic targetGraphic { get; set; }
+		public SpriteState spriteState { get; set; }
 
 		public bool IsInteractable() => interactable && isActiveAndEnabled;
 
 		public virtual void Select() => EventSystems.EventSystem.current.SetSelectedGameObject(gameObject);
+	}
+
+	public struct SpriteState
+	{
+		public Sprite highlightedSprite { get; set; }
+		public Sprite pressedSprite { get; set; }
+		public Sprite selectedSprite { get; set; }
+		public Sprite disabledSprite { get; set; }
 	}
 
 	public class Button : Selectable { }
@@ -264,6 +275,10 @@ namespace TMPro
 		public float fontSize { get; set; } = 36f;
 		public FontStyles fontStyle { get; set; }
 		public TMP_FontAsset font { get; set; }
+		public float characterSpacing { get; set; }
+		public float lineSpacing { get; set; }
+		/// <summary>Nothing is laid out here: half the font size a character.</summary>
+		public float preferredWidth => text.Length * fontSize / 2f;
 	}
 
 	public class TextMeshProUGUI : TMP_Text { }

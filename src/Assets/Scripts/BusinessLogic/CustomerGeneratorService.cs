@@ -42,7 +42,7 @@ public static class CustomerGeneratorService {
         }
         customer.Impatient = GenerateImpatientTrait(fameLevel, bouncerModifier);
         customer.Collector = GenerateCollectorTrait();
-        customer.VisibleSkillList = CustomerSkillMethods.GetVisibleCustomerSkillsByInsight(playerInsight);
+        customer.VisibleSkillList = PlayerSkillMethods.GetVisibleNPCSkillsByInsight(playerInsight);
 
         if (!isAuction) {
             AssignVisualDetails(customer);

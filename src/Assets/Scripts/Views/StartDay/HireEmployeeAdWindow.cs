@@ -39,7 +39,7 @@ public class HireEmployeeAdWindow : MonoBehaviour
             EmployeeTypeMethods.GetDescriptionWithDetails(this.employee.Type, this.employee.Level, "#323232"),
             "HireEmployeeButton",
             false,
-            isInteractable: isInteractable,
+            okButtonInteractable: isInteractable,
             okButtonLabelText: buttonText
         );
 

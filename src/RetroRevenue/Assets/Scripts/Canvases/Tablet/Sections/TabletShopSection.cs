@@ -87,7 +87,7 @@ public class TabletShopSection : MonoBehaviour
         }
         else
         {
-            buyNextShopButton.Initialize(LocalizationManager.Instance.GetTextByKey("availableAtMorning"));
+            buyNextShopButton.Initialize(LocalizationManager.Instance.GetTextByKey("availableAtMorning"), false);
         }
         lockedBackground.SetActive(false);
         

@@ -1,0 +1,7 @@
+[System.Serializable]
+public enum CustomerSkill {
+    GREED,
+    COMPETENCE,
+    IMPATIENT,
+    COLLECTOR
+}

@@ -1,0 +1,7 @@
+[System.Serializable]
+public enum CustomerType {
+    SELLER,
+    BUYER,
+    PAWNER,
+    ENCOUNTER
+}

@@ -1,0 +1,6 @@
+[System.Serializable]
+public enum DifficultyLevel {
+    EASY,
+    NORMAL,
+    HARD
+}

@@ -1,0 +1,7 @@
+[System.Serializable]
+public enum District {
+    SUBURB,
+    INDUSTRIAL,
+    ARTISTIC,
+    LUXURY_TOWER
+}
