@@ -1,9 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
+using Object = UnityEngine.Object;
 using Random = UnityEngine.Random;
 
 // Issue 4: Customer and Employee, the enums they use and their *Methods, through Trade, CustomerGeneratorService,
@@ -338,15 +340,34 @@ public class ModelTests : IDisposable
 
 	#region DIFFICULTY AND SAVE
 
+	// The starting items come from the shipped database (copied to the persistent folder of this test)
 	[Theory]
-	[InlineData(DifficultyLevel.EASY, 10000)]
-	[InlineData(DifficultyLevel.NORMAL, 6000)]
-	[InlineData(DifficultyLevel.HARD, 4000)]
-	public void Game_StartsWithTwiceTheStartingMoneyOfTheDifficulty(DifficultyLevel difficulty, long cash)
+	[InlineData(DifficultyLevel.EASY, 10000, 5)]
+	[InlineData(DifficultyLevel.NORMAL, 6000, 4)]
+	[InlineData(DifficultyLevel.HARD, 4000, 3)]
+	public void Difficulty_GivesTwiceItsStartingMoney_AndItsStartingItems_TheFirstThreeUncommon(DifficultyLevel difficulty, long cash, int numberOfItems)
 	{
 		Game game = new Game(new Player("Tester", 0, 0, 0, 0, 50, 1), NewShop(10, 2), difficulty);
-
 		Assert.Equal(cash, game.Cash);
+
+		foreach (DatabaseManager previous in Object.FindObjectsOfType<DatabaseManager>())
+		{
+			Object.Destroy(previous.gameObject);
+		}
+		DatabaseManager databaseManager = DatabaseManager.Instance;
+		try
+		{
+			List<Item> items = ItemGeneratorService.GenerateStartingItems(difficulty);
+
+			Assert.Equal(numberOfItems, items.Count);
+			Assert.All(items.Take(3), x => Assert.Equal(Rarity.UNCOMMON, x.BaseItem.Rarity));
+			Assert.All(items.Skip(3), x => Assert.Equal(Rarity.COMMON, x.BaseItem.Rarity));
+		}
+		finally
+		{
+			databaseManager.DataService.CloseConnection();
+			Object.Destroy(databaseManager.gameObject);
+		}
 	}
 
 	[Fact]

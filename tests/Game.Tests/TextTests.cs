@@ -2,8 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Runtime.CompilerServices;
 using Localization;
+using TMPro;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -107,6 +109,34 @@ public class TextTests : IDisposable
 		Assert.Equal("€1.234.567", Manager.GetLocalizedStringForCurrency(1234567));
 		Assert.Equal("999", Manager.GetLocalizedStringForNumber(999));
 		Assert.Equal("-12.000", Manager.GetLocalizedStringForNumber(-12000));
+	}
+
+	// The options' currency selector walks TextService.CURRENCY_LIST both ways; the amounts follow the choice
+	[Fact]
+	public void ChangeCurrencyButton_CyclesTheCurrenciesBothWays_AndTheAmountsFollow()
+	{
+		foreach (SoundManager old in Object.FindObjectsOfType<SoundManager>())
+		{
+			Object.Destroy(old.gameObject);
+		}
+		GameObject soundManager = new GameObject("SoundManager");
+		soundManager.AddComponent<AudioSource>();
+		soundManager.AddComponent<SoundManager>();
+		soundManager.SendMessage("Start");
+		GameObject currencySelector = new GameObject("CurrencySelector");
+		TextMeshProUGUI label = currencySelector.AddComponent<TextMeshProUGUI>();
+		OptionsWindow options = new GameObject("OptionsWindow").AddComponent<OptionsWindow>();
+		typeof(OptionsWindow).GetField("currencySelector", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(options, currencySelector);
+
+		options.ChangeCurrencyButton(false);
+		Assert.Equal(TextService.CURRENCY_LIST.Length - 1, OptionsService.CurrencyId);
+		Assert.Equal(TextService.CURRENCY_LIST.Last(), label.text);
+
+		options.ChangeCurrencyButton(true);
+		options.ChangeCurrencyButton(true);
+		Assert.Equal("€", label.text);
+		Assert.Equal("€1,500", Manager.GetLocalizedStringForCurrency(1500));
+		Object.Destroy(soundManager);
 	}
 
 	[Fact]

@@ -63,6 +63,10 @@ public static class TextService
 
     public static string GetLabelAndValue(this string label, string value, bool valueOnNewLine = false, bool boldLabel = false)
     {
+        if (string.IsNullOrEmpty(label))
+        {
+            return value;
+        }
         return (boldLabel ? "<b>" + label + "</b>" : label) + ":" + (valueOnNewLine ? "\n" : " ") + value;
     }
 
