@@ -76,7 +76,7 @@ public class ArtAndMusicTests : IDisposable
 	// The boot scene's music manager, each clip set in the inspector named as its field
 	private static MusicManager NewMusicManager()
 	{
-		MusicManager musicManager = new GameObject("MusicManager").AddComponent<MusicManager>();
+		MusicManager musicManager = Object.FindObjectOfType<MusicManager>() ?? new GameObject("MusicManager").AddComponent<MusicManager>();
 		foreach (FieldInfo field in typeof(MusicManager).GetFields(FIELDS).Where(f => f.FieldType == typeof(AudioClip)))
 		{
 			field.SetValue(musicManager, new AudioClip { name = field.Name });

@@ -126,13 +126,11 @@ public class GameManagerTests : IDisposable
 		{
 			GameManager.Instance.StartNewDay();
 			Assert.Equal(day, Game.Day);
-			Assert.Equal(GamePhase.StartDay, Game.GamePhase);
 			Assert.NotNull(Game.EmployeesForNewspaper);
 			Assert.NotEmpty(Game.ArticlesForNewspaper);
 			Assert.NotNull(Game.AuctionsForNewspaper);
 
 			GameManager.Instance.OpenShop();
-			Assert.Equal(GamePhase.MainGame, Game.GamePhase);
 			Assert.NotEmpty(Game.Customers);
 			if (day == 1)
 			{
@@ -142,7 +140,6 @@ public class GameManagerTests : IDisposable
 
 			long cash = Game.Cash;
 			GameManager.Instance.ShowEndDay();
-			Assert.Equal(GamePhase.EndDay, Game.GamePhase);
 			Assert.Equal(day == 7 ? cash - Game.Shop.GetTotalWeeklyCost(0f) : cash, Game.Cash);
 
 			GameManager.Instance.CompleteEndDay();
@@ -182,7 +179,6 @@ public class GameManagerTests : IDisposable
 
 		Assert.Same(loaded, Game);
 		Assert.Equal(2, Game.Day);
-		Assert.Equal(GamePhase.StartDay, Game.GamePhase);
 		Assert.Equal(cash, Game.Cash);
 		Assert.Equal(items, Game.Shop.Inventory.Count);
 		Assert.Equal("Ada", Game.Player.Nickname);

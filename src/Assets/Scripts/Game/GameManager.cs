@@ -67,25 +67,24 @@ public class GameManager : MonoSingleton<GameManager>
         game.GameStats.OnCheckAndIncrementMaximumValueStats += lifetimeStats.CheckAndIncrementMaximumValue;
         game.GameStats.OnItemPurchased += lifetimeStats.ItemPurchased;
         game.GameStats.OnItemSold += lifetimeStats.ItemSold;
+
+        MusicManager.Instance.DistrictHasChanged(game.Shop.BaseShop.District);
     }
 
     public void StartNewDay()
     {
-        game.GamePhase = GamePhase.StartDay;
         game.StartNewDay();
         Save();
     }
 
     public void OpenShop()
     {
-        game.GamePhase = GamePhase.MainGame;
         game.OpenShop();
         Save();
     }
 
     public void ShowEndDay()
     {
-        game.GamePhase = GamePhase.EndDay;
         game.ShowEndDay();
         Save();
     }
