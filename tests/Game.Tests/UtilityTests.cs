@@ -3,6 +3,35 @@ using Xunit;
 
 public class UtilityTests
 {
+	[Theory]
+	[InlineData(1, 1, 1, 1, 1)]
+	[InlineData(7, 1, 1, 7, 7)]
+	[InlineData(8, 2, 1, 1, 8)]
+	[InlineData(28, 4, 1, 7, 28)]
+	[InlineData(29, 5, 2, 1, 1)]
+	public void DaysFallInTheirWeekAndMonthOfSevenAndTwentyEightDays(int day, int week, int month, int dayOfWeek, int dayOfMonth)
+	{
+		Assert.Equal(week, Utils.GetWeekNumber(day));
+		Assert.Equal(month, Utils.GetMonthNumber(day));
+		Assert.Equal(dayOfWeek, Utils.GetDayOfWeekNumber(day));
+		Assert.Equal(dayOfMonth, Utils.GetDayOfMonthNumber(day));
+		Assert.Equal(dayOfWeek == 7, Utils.IsLastDayOfWeek(day));
+		Assert.Equal(dayOfMonth == 1, Utils.IsFirstDayOfMonth(day));
+		Assert.Equal(day + 8 - dayOfWeek, Utils.GetNextFirstDayOfWeek(day));
+	}
+
+	[Fact]
+	public void PricesRoundAndStepByTheIncrementOfTheirRange()
+	{
+		Assert.Equal(1240, Utils.GetPriceRoundedByIncrement(1234));
+		Assert.Equal(1220, Utils.GetPriceRoundedByIncrement(1234, false));
+		Assert.Equal(5000, Utils.GetPriceRoundedByIncrement(5000));
+		Assert.Equal(100, Utils.GetIncrementToIncreasePrice(5000));
+		// going down from the bottom of a range steps by the increment of the range below
+		Assert.Equal(-50, Utils.GetDecrementToDecreasePrice(5000));
+		Assert.Equal(-100, Utils.GetDecrementToDecreasePrice(5001));
+	}
+
 	[Fact]
 	public void SafeLongKeepsItsValueThroughArithmeticAndItsOffset()
 	{
