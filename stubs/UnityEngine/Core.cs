@@ -22,24 +22,6 @@ namespace UnityEngine
 		public RequireComponent(Type requiredComponent) => m_Type0 = requiredComponent;
 	}
 
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class HeaderAttribute : Attribute
-	{
-		public HeaderAttribute(string header) { }
-	}
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class TooltipAttribute : Attribute
-	{
-		public TooltipAttribute(string tooltip) { }
-	}
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class RangeAttribute : Attribute
-	{
-		public RangeAttribute(float min, float max) { }
-	}
-
 	public interface ISerializationCallbackReceiver
 	{
 		void OnBeforeSerialize();
@@ -99,24 +81,13 @@ namespace UnityEngine
 		public static int RoundToInt(float f) => (int)Math.Round(f, MidpointRounding.ToEven);
 		public static float Ceil(float f) => (float)Math.Ceiling(f);
 		public static int CeilToInt(float f) => (int)Math.Ceiling(f);
-		public static float Floor(float f) => (float)Math.Floor(f);
 		public static int FloorToInt(float f) => (int)Math.Floor(f);
-		public static float Abs(float f) => Math.Abs(f);
-		public static int Abs(int value) => Math.Abs(value);
 		public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
 		public static int Clamp(int value, int min, int max) => value < min ? min : value > max ? max : value;
-		public static float Clamp01(float value) => Clamp(value, 0f, 1f);
 		public static float Min(float a, float b) => a < b ? a : b;
 		public static int Min(int a, int b) => a < b ? a : b;
-		public static float Min(params float[] values) => values.Length == 0 ? 0 : System.Linq.Enumerable.Min(values);
-		public static int Min(params int[] values) => values.Length == 0 ? 0 : System.Linq.Enumerable.Min(values);
 		public static float Max(float a, float b) => a > b ? a : b;
 		public static int Max(int a, int b) => a > b ? a : b;
-		public static float Max(params float[] values) => values.Length == 0 ? 0 : System.Linq.Enumerable.Max(values);
-		public static int Max(params int[] values) => values.Length == 0 ? 0 : System.Linq.Enumerable.Max(values);
-		public static float Pow(float f, float p) => (float)Math.Pow(f, p);
-		public static float Sqrt(float f) => (float)Math.Sqrt(f);
-		public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
 	}
 
 	[Serializable]
@@ -134,7 +105,6 @@ namespace UnityEngine
 
 		public static Color white => new Color(1f, 1f, 1f);
 		public static Color black => new Color(0f, 0f, 0f);
-		public static Color clear => new Color(0f, 0f, 0f, 0f);
 
 		public static implicit operator Color(Color32 c) => new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f);
 
@@ -159,8 +129,8 @@ namespace UnityEngine
 		}
 
 		public static implicit operator Color32(Color c) => new Color32(
-			(byte)Math.Round(Mathf.Clamp01(c.r) * 255f), (byte)Math.Round(Mathf.Clamp01(c.g) * 255f),
-			(byte)Math.Round(Mathf.Clamp01(c.b) * 255f), (byte)Math.Round(Mathf.Clamp01(c.a) * 255f));
+			(byte)Math.Round(Mathf.Clamp(c.r, 0f, 1f) * 255f), (byte)Math.Round(Mathf.Clamp(c.g, 0f, 1f) * 255f),
+			(byte)Math.Round(Mathf.Clamp(c.b, 0f, 1f) * 255f), (byte)Math.Round(Mathf.Clamp(c.a, 0f, 1f) * 255f));
 
 		public override string ToString() => string.Format("RGBA({0}, {1}, {2}, {3})", r, g, b, a);
 	}
@@ -176,10 +146,6 @@ namespace UnityEngine
 			this.y = y;
 		}
 
-		public static Vector2 zero => new Vector2(0, 0);
-		public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
-		public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
-		public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
 		public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
 		public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
 	}
@@ -196,8 +162,6 @@ namespace UnityEngine
 			this.z = z;
 		}
 
-		public static Vector3 zero => new Vector3(0, 0, 0);
-		public static Vector3 one => new Vector3(1, 1, 1);
 		public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
 		public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
 		public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
@@ -244,8 +208,6 @@ namespace UnityEngine
 		public static string identifier { get; set; } = "com.company.game";
 		public static string companyName { get; set; } = "DefaultCompany";
 		public static string productName { get; set; } = "Game";
-		public static int targetFrameRate { get; set; } = -1;
-		public static bool isPlaying => true;
 
 		public static void OpenURL(string url) => Console.WriteLine("OpenURL: " + url);
 
@@ -278,7 +240,7 @@ namespace UnityEngine
 			Save();
 		}
 
-		public static void Save()
+		private static void Save()
 		{
 			Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
 			File.WriteAllText(FilePath, JsonConvert.SerializeObject(Prefs));
@@ -290,19 +252,6 @@ namespace UnityEngine
 		public static int GetInt(string key, int defaultValue = 0) => Prefs.TryGetValue(key, out object v) ? Convert.ToInt32(v) : defaultValue;
 		public static float GetFloat(string key, float defaultValue = 0f) => Prefs.TryGetValue(key, out object v) ? Convert.ToSingle(v) : defaultValue;
 		public static string GetString(string key, string defaultValue = "") => Prefs.TryGetValue(key, out object v) ? Convert.ToString(v) : defaultValue;
-		public static bool HasKey(string key) => Prefs.ContainsKey(key);
-
-		public static void DeleteKey(string key)
-		{
-			Prefs.Remove(key);
-			Save();
-		}
-
-		public static void DeleteAll()
-		{
-			Prefs.Clear();
-			Save();
-		}
 	}
 
 	public struct Resolution
@@ -325,8 +274,6 @@ namespace UnityEngine
 		public static int width { get; private set; } = 1920;
 		public static int height { get; private set; } = 1080;
 		public static FullScreenMode fullScreenMode { get; set; } = FullScreenMode.FullScreenWindow;
-		public static bool fullScreen => fullScreenMode != FullScreenMode.Windowed;
-		public static Resolution[] resolutions => new[] { currentResolution };
 
 		public static void SetResolution(int width, int height, FullScreenMode fullscreenMode)
 		{
@@ -334,9 +281,6 @@ namespace UnityEngine
 			Screen.height = height;
 			fullScreenMode = fullscreenMode;
 		}
-
-		public static void SetResolution(int width, int height, bool fullscreen) =>
-			SetResolution(width, height, fullscreen ? FullScreenMode.FullScreenWindow : FullScreenMode.Windowed);
 	}
 
 	public enum KeyCode
@@ -361,19 +305,12 @@ namespace UnityEngine
 		internal static void EndFrame()
 		{
 			pressed.Clear();
-			mouseScrollDelta = Vector2.zero;
+			mouseScrollDelta = default;
 		}
 
 		public static bool GetKeyDown(KeyCode key) => pressed.Contains(key);
 		public static bool GetKey(KeyCode key) => pressed.Contains(key);
-		public static bool GetKeyUp(KeyCode key) => false;
 		public static Vector2 mouseScrollDelta { get; set; }
-	}
-
-	public class AsyncOperation : YieldInstruction
-	{
-		public bool isDone => true;
-		public float progress => 1f;
 	}
 
 	public static class Resources
@@ -391,7 +328,7 @@ namespace UnityEngine
 			return (T)asset;
 		}
 
-		public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation();
+		public static void UnloadUnusedAssets() { }
 	}
 
 	/// <summary>Reads the file that the url names (file:// or a plain path).</summary>
@@ -399,7 +336,6 @@ namespace UnityEngine
 	{
 		public WWW(string url)
 		{
-			this.url = url;
 			string path = url.StartsWith("file://") ? url.Substring("file://".Length) : url;
 			try {
 				bytes = File.ReadAllBytes(path);
@@ -410,12 +346,10 @@ namespace UnityEngine
 			}
 		}
 
-		public string url { get; }
 		public byte[] bytes { get; }
 		public string text => System.Text.Encoding.UTF8.GetString(bytes);
 		public string error { get; }
 		public bool isDone => true;
-		public float progress => 1f;
 
 		public void Dispose() { }
 	}

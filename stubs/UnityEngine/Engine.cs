@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's player loop: Time, coroutines and their yield instructions, Invoke.
+// Stand-in for the Unity engine's player loop: Time, coroutines and their yield instructions.
 // Engine.Tick is the frame the host (or a test) runs: it advances Time, calls Start once then Update on the
 // active scripts, and resumes the coroutines whose yield instruction is done, as Unity does each frame.
 using System;
@@ -12,36 +12,15 @@ namespace UnityEngine
 	{
 		public static float time { get; internal set; }
 		public static float deltaTime { get; internal set; }
-		public static int frameCount { get; internal set; }
 	}
 
 	public static class Engine
 	{
-		private class Scheduled
-		{
-			public float At;
-			public Action Action;
-			public object Owner;
-			public string Name;
-		}
-
-		private static readonly List<Scheduled> scheduled = new List<Scheduled>();
-
-		internal static void Schedule(float at, Action action, object owner = null, string name = null)
-		{
-			scheduled.Add(new Scheduled { At = at, Action = action, Owner = owner, Name = name });
-		}
-
-		internal static void Cancel(object owner, string name) => scheduled.RemoveAll(s => s.Owner == owner && (name == null || s.Name == name));
-
-		internal static bool IsScheduled(object owner, string name) => scheduled.Any(s => s.Owner == owner && s.Name == name);
-
-		/// <summary>One frame: Start for new scripts, Update, due Invokes and coroutines; then the keys pressed are released.</summary>
+		/// <summary>One frame: Start for new scripts, Update, coroutines; then the keys pressed are released.</summary>
 		public static void Tick(float deltaTime = 1f / 60f)
 		{
 			Time.deltaTime = deltaTime;
 			Time.time += deltaTime;
-			Time.frameCount++;
 			List<MonoBehaviour> behaviours = Behaviours();
 			foreach (MonoBehaviour behaviour in behaviours.Where(b => !b.started)) {
 				if (behaviour.Running && !behaviour.started) {
@@ -51,10 +30,6 @@ namespace UnityEngine
 			}
 			foreach (MonoBehaviour behaviour in behaviours.Where(b => b.Running && b.started)) {
 				behaviour.Call("Update", null);
-			}
-			foreach (Scheduled due in scheduled.Where(s => s.At <= Time.time).ToList()) {
-				scheduled.Remove(due);
-				due.Action();
 			}
 			foreach (MonoBehaviour behaviour in Behaviours().Where(b => b.Running)) {
 				foreach (Coroutine coroutine in behaviour.coroutines.ToList()) {
@@ -81,8 +56,8 @@ namespace UnityEngine
 			return condition();
 		}
 
-		/// <summary>True while a script has a coroutine or an Invoke pending.</summary>
-		public static bool Busy => scheduled.Any() || Behaviours().Any(b => b.coroutines.Count > 0);
+		/// <summary>True while a script has a coroutine running.</summary>
+		public static bool Busy => Behaviours().Any(b => b.coroutines.Count > 0);
 
 		private static List<MonoBehaviour> Behaviours()
 		{
@@ -99,8 +74,6 @@ namespace UnityEngine
 
 		public WaitForSeconds(float seconds) => Seconds = seconds;
 	}
-
-	public class WaitForEndOfFrame : YieldInstruction { }
 
 	public abstract class CustomYieldInstruction : IEnumerator
 	{

@@ -18,19 +18,13 @@ namespace UnityEngine
 
 		public virtual string name { get => objectName; set => objectName = value; }
 
-		public static void Destroy(Object obj, float t = 0f)
+		public static void Destroy(Object obj)
 		{
 			if (obj is null || obj.destroyed) {
 				return;
 			}
-			if (t > 0f) {
-				Engine.Schedule(Time.time + t, () => Destroy(obj));
-				return;
-			}
 			obj.OnDestroyed();
 		}
-
-		public static void DestroyImmediate(Object obj) => Destroy(obj);
 
 		internal virtual void OnDestroyed() => destroyed = true;
 
@@ -48,25 +42,6 @@ namespace UnityEngine
 		{
 			return GameObject.All.Where(go => go.activeInHierarchy)
 				.SelectMany(go => go.Components).OfType<T>().ToArray();
-		}
-
-		public static T Instantiate<T>(T original) where T : Object
-		{
-			if (original is GameObject go) {
-				return go.Clone(null) as T;
-			}
-			if (original is Component component) {
-				return component.gameObject.Clone(null).GetComponent(component.GetType()) as T;
-			}
-			return original;
-		}
-
-		public static T Instantiate<T>(T original, Transform parent) where T : Object
-		{
-			T copy = Instantiate(original);
-			GameObject go = copy is Component component ? component.gameObject : copy as GameObject;
-			go?.transform.SetParent(parent, false);
-			return copy;
 		}
 
 		public static bool operator ==(Object x, Object y)
@@ -103,7 +78,6 @@ namespace UnityEngine
 		private bool active = true;
 
 		public string tag { get; set; } = "Untagged";
-		public int layer { get; set; }
 		public Transform transform { get; }
 		public GameObject gameObject => this;
 		public bool activeSelf => active;
@@ -146,7 +120,6 @@ namespace UnityEngine
 
 		public T GetComponent<T>() => Components.OfType<T>().FirstOrDefault();
 		public Component GetComponent(Type type) => Components.FirstOrDefault(type.IsInstanceOfType);
-		public T[] GetComponents<T>() => Components.OfType<T>().ToArray();
 		public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
 		public T GetComponentInParent<T>() => transform.GetComponentInParent<T>();
 
@@ -195,10 +168,6 @@ namespace UnityEngine
 			}
 		}
 
-		public bool CompareTag(string other) => tag == other;
-
-		public static GameObject Find(string name) => All.FirstOrDefault(go => go.activeInHierarchy && go.name == name);
-
 		public static GameObject[] FindGameObjectsWithTag(string tag) => All.Where(go => go.activeInHierarchy && go.tag == tag).ToArray();
 
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
@@ -244,27 +213,6 @@ namespace UnityEngine
 			return received;
 		}
 
-		internal GameObject Clone(Transform parent)
-		{
-			var copy = new GameObject(name) { tag = tag, active = false };
-			copy.transform.SetParent(parent, false);
-			foreach (Component component in Components.Where(c => !(c is Transform))) {
-				var clone = (Component)Activator.CreateInstance(component.GetType(), true);
-				for (Type type = component.GetType(); type != typeof(Component); type = type.BaseType) {
-					foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-						field.SetValue(clone, field.GetValue(component));
-					}
-				}
-				clone.Attach(copy);
-				copy.Components.Add(clone);
-			}
-			foreach (Transform child in transform.Children.ToList()) {
-				child.gameObject.Clone(copy.transform);
-			}
-			copy.SetActive(active);
-			return copy;
-		}
-
 		internal override void OnDestroyed()
 		{
 			foreach (Transform child in transform.Children.ToList()) {
@@ -294,7 +242,6 @@ namespace UnityEngine
 
 		public T GetComponent<T>() => gameObject.GetComponent<T>();
 		public Component GetComponent(Type type) => gameObject.GetComponent(type);
-		public T[] GetComponents<T>() => gameObject.GetComponents<T>();
 		public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
 
@@ -309,7 +256,6 @@ namespace UnityEngine
 			return default;
 		}
 
-		public bool CompareTag(string other) => gameObject.CompareTag(other);
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => gameObject.SendMessage(methodName, value, options);
 		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => gameObject.SendMessageUpwards(methodName, value, options);
 		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => gameObject.BroadcastMessage(methodName, value, options);
@@ -423,30 +369,9 @@ namespace UnityEngine
 			return coroutine;
 		}
 
-		public Coroutine StartCoroutine(string methodName) => StartCoroutine((IEnumerator)FindMethod(GetType(), methodName).Invoke(this, null));
-
 		public void StopCoroutine(IEnumerator routine) => coroutines.RemoveAll(c => c.Routine == routine);
 
 		public void StopCoroutine(Coroutine routine) => coroutines.Remove(routine);
-
-		public void StopAllCoroutines() => coroutines.Clear();
-
-		public void Invoke(string methodName, float time)
-		{
-			Engine.Schedule(Time.time + time, () => {
-				if (!destroyed) {
-					Call(methodName, null);
-				}
-			}, this, methodName);
-		}
-
-		public void CancelInvoke() => Engine.Cancel(this, null);
-
-		public void CancelInvoke(string methodName) => Engine.Cancel(this, methodName);
-
-		public bool IsInvoking(string methodName) => Engine.IsScheduled(this, methodName);
-
-		public static void print(object message) => Debug.Log(message);
 
 		internal override void OnDestroyed()
 		{
@@ -464,7 +389,6 @@ namespace UnityEngine
 		internal readonly List<Transform> Children = new List<Transform>();
 
 		public Vector3 localPosition { get; set; }
-		public Vector3 localScale { get; set; } = Vector3.one;
 		public Vector3 position
 		{
 			get => parentTransform == null ? localPosition : parentTransform.position + localPosition;
@@ -487,27 +411,6 @@ namespace UnityEngine
 		public Transform GetChild(int index) => Children[index];
 
 		public Transform Find(string childName) => Children.FirstOrDefault(c => c.name == childName);
-
-		public int GetSiblingIndex() => parentTransform == null ? 0 : parentTransform.Children.IndexOf(this);
-
-		public void SetSiblingIndex(int index)
-		{
-			if (parentTransform != null) {
-				parentTransform.Children.Remove(this);
-				parentTransform.Children.Insert(Math.Min(index, parentTransform.Children.Count), this);
-			}
-		}
-
-		public void SetAsFirstSibling() => SetSiblingIndex(0);
-
-		public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-
-		public void DetachChildren()
-		{
-			foreach (Transform child in Children.ToList()) {
-				child.SetParent(null);
-			}
-		}
 
 		public IEnumerator GetEnumerator() => Children.ToList().GetEnumerator();
 	}

@@ -8,34 +8,14 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public class Texture : Object
+	public class Texture2D : Object
 	{
-		public int width { get; protected set; }
-		public int height { get; protected set; }
-	}
-
-	public class Texture2D : Texture
-	{
-		public Texture2D() : this(1, 1) { }
-
-		public Texture2D(int width, int height)
-		{
-			this.width = width;
-			this.height = height;
-		}
-
 		/// <summary>A blank image has no pixels worth encoding here: an empty PNG signature.</summary>
 		public byte[] EncodeToPNG() => new byte[] { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A };
 	}
 
 	/// <summary>A blank placeholder: the art is missing.</summary>
-	public class Sprite : Object
-	{
-		public Texture2D texture { get; private set; } = new Texture2D();
-		public Rect rect => new Rect(0, 0, texture.width, texture.height);
-
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, name = texture.name };
-	}
+	public class Sprite : Object { }
 
 	/// <summary>A silent placeholder: the sound is missing.</summary>
 	public class AudioClip : Object
@@ -47,15 +27,12 @@ namespace UnityEngine
 	{
 		public AudioClip clip { get; set; }
 		public float volume { get; set; } = 1f;
-		public bool loop { get; set; }
-		public bool mute { get; set; }
 		public bool isPlaying { get; private set; }
 		/// <summary>The last clip played by PlayOneShot (the stand-in keeps it; nothing sounds).</summary>
 		public AudioClip lastOneShot { get; private set; }
 
 		public void Play() => isPlaying = clip != null;
 		public void Stop() => isPlaying = false;
-		public void Pause() => isPlaying = false;
 		public void PlayOneShot(AudioClip clip, float volumeScale = 1f) => lastOneShot = clip;
 	}
 
@@ -77,24 +54,18 @@ namespace UnityEngine
 		public string lastTrigger => state;
 
 		public void SetTrigger(string name) => state = name;
-		public void ResetTrigger(string name) { }
 		public void Play(string stateName) => state = stateName;
-		public void SetBool(string name, bool value) { }
-		public void SetInteger(string name, int value) { }
-		public void SetFloat(string name, float value) { }
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { stateName = state };
 	}
 
 	public class Camera : Behaviour
 	{
 		public float orthographicSize { get; set; } = 5f;
-		public static Camera main => FindObjectOfType<Camera>();
 	}
 
 	public class Canvas : Behaviour
 	{
 		public Camera worldCamera { get; set; }
-		public int sortingOrder { get; set; }
 	}
 
 	public enum TouchScreenKeyboardType
@@ -108,27 +79,21 @@ namespace UnityEngine.UI
 	public class Graphic : MonoBehaviour
 	{
 		public Color color { get; set; } = Color.white;
-		public bool raycastTarget { get; set; } = true;
 		public RectTransform rectTransform => (RectTransform)transform;
 	}
 
 	public class Image : Graphic
 	{
 		public Sprite sprite { get; set; }
-		public Sprite overrideSprite { get => sprite; set => sprite = value; }
 		public float fillAmount { get; set; } = 1f;
-		public bool preserveAspect { get; set; }
 	}
 
 	public class Selectable : MonoBehaviour
 	{
 		public bool interactable { get; set; } = true;
-		public Graphic targetGraphic { get; set; }
 		public SpriteState spriteState { get; set; }
 
 		public bool IsInteractable() => interactable && isActiveAndEnabled;
-
-		public virtual void Select() => EventSystems.EventSystem.current.SetSelectedGameObject(gameObject);
 	}
 
 	public struct SpriteState
@@ -152,14 +117,12 @@ namespace UnityEngine.UI
 
 		public float minValue { get; set; }
 		public float maxValue { get; set; } = 1f;
-		public bool wholeNumbers { get; set; }
 
 		public float value
 		{
 			get => sliderValue;
 			set {
-				float clamped = Mathf.Clamp(value, minValue, maxValue);
-				sliderValue = wholeNumbers ? Mathf.Round(clamped) : clamped;
+				sliderValue = Mathf.Clamp(value, minValue, maxValue);
 			}
 		}
 	}
@@ -173,29 +136,17 @@ namespace UnityEngine.UI
 	public class ScrollRect : MonoBehaviour
 	{
 		public bool vertical { get; set; } = true;
-		public bool horizontal { get; set; }
-		public float verticalNormalizedPosition { get; set; } = 1f;
 	}
 
 	public class GridLayoutGroup : MonoBehaviour
 	{
 		public int constraintCount { get; set; } = 2;
-		public Vector2 cellSize { get; set; } = new Vector2(100, 100);
-		public Vector2 spacing { get; set; }
 	}
 }
 
 namespace UnityEngine.EventSystems
 {
-	public class BaseEventData
-	{
-		public GameObject selectedObject => EventSystem.current.currentSelectedGameObject;
-	}
-
-	public class PointerEventData : BaseEventData
-	{
-		public PointerEventData(EventSystem eventSystem) { }
-	}
+	public class PointerEventData { }
 
 	public interface IEventSystemHandler { }
 
@@ -252,11 +203,6 @@ namespace UnityEngine.SceneManagement
 			sceneLoaded?.Invoke(activeScene, mode);
 		}
 
-		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
-		{
-			LoadScene(sceneName, mode);
-			return new AsyncOperation();
-		}
 	}
 }
 
@@ -289,7 +235,5 @@ namespace TMPro
 		public int characterLimit { get; set; }
 		public UnityEngine.TouchScreenKeyboardType keyboardType { get; set; }
 
-		public void ActivateInputField() => Select();
-		public void DeactivateInputField() { }
 	}
 }
