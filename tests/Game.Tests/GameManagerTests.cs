@@ -270,6 +270,31 @@ public class GameManagerTests : IDisposable
 		Assert.Equal(1, SaveService.LoadLifetimeStats().NumberOfGamesLost);
 	}
 
+	// Quit at the end of the day and Continue: the director opens the saved game there and the day is completed again
+	[Fact]
+	public void AGameContinuedAtItsEndOfDay_CompletesThatDayOnce()
+	{
+		NewGame();
+		GameManager.Instance.StartNewDay();
+		Game.PayForShop(Game.Cash);
+		GameManager.Instance.ShowEndDay();
+		GameManager.Instance.CompleteEndDay();
+		RelaunchGameManager();
+		GameManager.Instance.LoadGame(SaveService.LoadGame(1));
+		GameManager.Instance.CompleteEndDay();
+
+		Assert.Equal(EndGameType.NONE, Game.GameEnding);
+		Assert.True(Game.LoseGameGracePeriod);
+
+		PlayDay();
+		RelaunchGameManager();
+		GameManager.Instance.LoadGame(SaveService.LoadGame(1));
+		GameManager.Instance.CompleteEndDay();
+
+		Assert.Equal(EndGameType.LOSE_CASH, Game.GameEnding);
+		Assert.Equal(1, SaveService.LoadLifetimeStats().NumberOfGamesLost);
+	}
+
 	[Fact]
 	public void CompleteEndDay_WithCashBackOnTheGraceDay_GoesOn()
 	{

@@ -266,6 +266,7 @@ public class SceneTests : IDisposable
 		Assert.Equal(cash + 500, game.Cash);
 		Assert.Equal(new[] { 1 }, game.CompletedEncounters);
 		Assert.Equal(new[] { 2 }, game.CompletedEncounterChoices);
+		Assert.DoesNotContain("\nENCOUNTERS - ", game.GameStats.ToString());
 		Assert.Equal("encounterEffectSound", LastSound());
 		Assert.Equal("ResolveEffectWindow", State(Get<AllWindowsCanvas>()));
 		Assert.Contains(Money(500), Description(Get<ResolveEffectWindow>()));
@@ -281,6 +282,7 @@ public class SceneTests : IDisposable
 		Assert.Equal(Text("nothingHappens"), Description(Get<ResolveEffectWindow>()));
 		Assert.Equal("NextPlease", State(canvas));
 		Assert.Equal("", Speech());
+		Assert.Contains("\nENCOUNTERS - [GameStatValues: DailyTotal=1,", game.GameStats.ToString());
 
 		canvas.SendMessage("NextCustomer");
 		Assert.Same(seller, canvas.CurrentCustomer);

@@ -114,6 +114,9 @@ public class DialogueManager : MonoBehaviour {
     private void EncounterChoiceButton(EncounterChoice encounterChoice) {
         HideChoices();
         string resolutionText = GameManager.Instance.Game.ResolveEncounterChoice(encounterChoice, CurrentCustomer.Encounter.Id);
+        if (encounterChoice.IsFinal) {
+            GameManager.Instance.Game.GameStats.EncounterCompleted();
+        }
         if (CurrentCustomer.Encounter.Type == EncounterType.POSITIVE) {
             SoundManager.Instance.PlayFreeGiftSound();
         } else {

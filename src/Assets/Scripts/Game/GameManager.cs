@@ -90,13 +90,13 @@ public class GameManager : MonoSingleton<GameManager>
     }
 
     /// <summary>
-    /// Close the day and check if the game is won or lost (never in infinite mode)
+    /// Close the day and check if the game is won or lost (once, never in infinite mode)
     /// </summary>
     public void CompleteEndDay()
     {
         game.CompleteEndDay();
 
-        if (!game.InfiniteMode)
+        if (!game.InfiniteMode && game.GameEnding == EndGameType.NONE)
         {
             if (game.Cash >= WIN_CASH)
             {
@@ -126,7 +126,11 @@ public class GameManager : MonoSingleton<GameManager>
             }
         }
 
-        Save();
+        // an ending is kept for Continue; a day that goes on is saved by the next StartNewDay
+        if (game.GameEnding != EndGameType.NONE)
+        {
+            Save();
+        }
     }
 
     public void StartInfiniteMode()
