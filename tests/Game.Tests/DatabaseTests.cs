@@ -106,15 +106,20 @@ public class DatabaseTests : IDisposable
 
 	#region GENERATION AND LOADING
 
+	// Saved as most editors do, each file ending with a newline
 	[Fact]
 	public void InTheEditor_TheCsvFilesGenerateTheShippedDatabase()
 	{
 		Application.isEditor = true;
+		foreach (string table in TABLES)
+		{
+			File.AppendAllText(Path.Combine(DbFolder, table + ".csv"), "\n");
+		}
 		DataService dataService = NewDatabaseManager(true);
 
 		foreach (string table in TABLES)
 		{
-			int csvRows = File.ReadAllText(Path.Combine(DbFolder, table + ".csv")).Split('\n').Length - 1;
+			int csvRows = File.ReadAllText(Path.Combine(DbFolder, table + ".csv")).TrimEnd().Split('\n').Length - 1;
 			Assert.True(csvRows > 0, table);
 			Assert.Equal(csvRows, CountRows(StreamingDb, table));
 		}
@@ -128,7 +133,7 @@ public class DatabaseTests : IDisposable
 	public void InTheEditor_ACsvFileThatDoesNotParse_LeavesStreamingAssetsAlone()
 	{
 		Application.isEditor = true;
-		File.AppendAllText(Path.Combine(DbFolder, "EncounterEffect.csv"), "\n");
+		File.AppendAllText(Path.Combine(DbFolder, "EncounterEffect.csv"), "\nfirst,,,,");
 
 		NewDatabaseManager(true);
 

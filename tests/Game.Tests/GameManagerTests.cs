@@ -82,7 +82,7 @@ public class GameManagerTests : IDisposable
 
 		GameManager.Instance.StartNewGame("Ada", avatar, DifficultyLevel.NORMAL);
 
-		Assert.Equal(2 * DifficultyLevel.NORMAL.GetStartingMoney(), Game.Cash);
+		Assert.Equal(DifficultyLevel.NORMAL.GetStartingMoney(), Game.Cash);
 		Assert.Equal(DatabaseManager.Instance.DataService.GetStartingShop().Id, Game.Shop.BaseShop.Id);
 		Assert.Equal(DifficultyLevel.NORMAL.GetStartingNumberOfItems(), Game.Shop.Inventory.Count);
 		Assert.Equal(3, Game.Shop.Inventory.Count(x => x.Item.BaseItem.Rarity == Rarity.UNCOMMON));

@@ -216,9 +216,9 @@ public class ModelTests : IDisposable
 
 	[Theory]
 	[InlineData("", "", true, true)]
-	[InlineData("CASH", "10000", true, false)]
-	[InlineData("LEVEL_CASH", "1500", true, true)]   // 9000 for an APPRENTICE, 1500 for a NOVICE
-	[InlineData("LEVEL_CASH", "2000", false, true)]  // 12000 for an APPRENTICE
+	[InlineData("CASH", "5000", true, false)]
+	[InlineData("LEVEL_CASH", "800", true, true)]    // 4800 for an APPRENTICE, 800 for a NOVICE
+	[InlineData("LEVEL_CASH", "1000", false, true)]  // 6000 for an APPRENTICE
 	[InlineData("ITEM", "2", true, false)]
 	[InlineData("ITEM", "3", false, false)]          // the item with a task does not count
 	[InlineData("ITEM_FREE_SLOTS", "7", true, false)]
@@ -342,10 +342,10 @@ public class ModelTests : IDisposable
 
 	// The starting items come from the shipped database (copied to the persistent folder of this test)
 	[Theory]
-	[InlineData(DifficultyLevel.EASY, 10000, 5)]
-	[InlineData(DifficultyLevel.NORMAL, 6000, 4)]
-	[InlineData(DifficultyLevel.HARD, 4000, 3)]
-	public void Difficulty_GivesTwiceItsStartingMoney_AndItsStartingItems_TheFirstThreeUncommon(DifficultyLevel difficulty, long cash, int numberOfItems)
+	[InlineData(DifficultyLevel.EASY, 5000, 5)]
+	[InlineData(DifficultyLevel.NORMAL, 3000, 4)]
+	[InlineData(DifficultyLevel.HARD, 2000, 3)]
+	public void Difficulty_GivesItsStartingMoney_AndItsStartingItems_TheFirstThreeUncommon(DifficultyLevel difficulty, long cash, int numberOfItems)
 	{
 		Game game = new Game(new Player("Tester", 0, 0, 0, 0, 50, 1), NewShop(10, 2), difficulty);
 		Assert.Equal(cash, game.Cash);

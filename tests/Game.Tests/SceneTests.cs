@@ -355,4 +355,32 @@ public class SceneTests : IDisposable
 		Assert.Equal("WindowClose", State(Get<AllWindowsCanvas>()));
 		Assert.Equal("choiceButtonSound", LastSound());
 	}
+
+	// The options' screen mode, initialized again after a windowed resolution's scene reload: at the smallest or
+	// largest resolution the button past it stays off
+	[Fact]
+	public void ScreenMode_WindowedAtTheSmallestOrLargestResolution_LeavesTheButtonPastItOff()
+	{
+		ScreenMode screenMode = (ScreenMode)Add(typeof(ScreenMode), scene);
+		Button prev = (Button)Add(typeof(Button), scene, true);
+		Button next = (Button)Add(typeof(Button), scene, true);
+		typeof(ScreenMode).GetField("prevResolutionButton", FIELDS).SetValue(screenMode, prev);
+		typeof(ScreenMode).GetField("nextResolutionButton", FIELDS).SetValue(screenMode, next);
+		try
+		{
+			Screen.SetResolution(1024, 576, FullScreenMode.Windowed);
+			screenMode.Initialize();
+			Assert.False(prev.interactable);
+			Assert.True(next.interactable);
+
+			Screen.SetResolution(3840, 2160, FullScreenMode.Windowed);
+			screenMode.Initialize();
+			Assert.True(prev.interactable);
+			Assert.False(next.interactable);
+		}
+		finally
+		{
+			Screen.SetResolution(1920, 1080, FullScreenMode.FullScreenWindow);
+		}
+	}
 }

@@ -18,9 +18,9 @@ public class ScreenMode : MonoBehaviour
 	public void Initialize()
 	{
 		fullscreenToggle.isOn = Screen.fullScreenMode == FullScreenMode.FullScreenWindow;
+		currentGameResolution = GameResolutionMethods.GetGameResolutionFromResolution(Screen.width, Screen.height);
 		SetResolutionButtons();
 		SetResolutionText(Screen.width, Screen.height);
-		currentGameResolution = GameResolutionMethods.GetGameResolutionFromResolution(Screen.width, Screen.height);
 	}
 
 	public void FullscreenToggle()
@@ -75,7 +75,7 @@ public class ScreenMode : MonoBehaviour
 
 	private void SetResolutionButtons()
 	{
-		prevResolutionButton.interactable = !fullscreenToggle.isOn;
-		nextResolutionButton.interactable = !fullscreenToggle.isOn;
+		prevResolutionButton.interactable = !fullscreenToggle.isOn && currentGameResolution != 0;
+		nextResolutionButton.interactable = !fullscreenToggle.isOn && currentGameResolution != (GameResolution)System.Enum.GetValues(typeof(GameResolution)).Length - 1;
 	}
 }

@@ -330,14 +330,16 @@ public static class CSVLoader
     {
         if (Utils.IsAndroidPlatform())
         {
-            WWW www = new WWW(filePath);
-            while (!www.isDone) { }
-            if (www.error != null)
+            using (WWW www = new WWW(filePath))
             {
-                Debug.LogError("Error while reading file " + filePath + " (Android): " + www.error);
-                return "";
+                while (!www.isDone) { }
+                if (www.error != null)
+                {
+                    Debug.LogError("Error while reading file " + filePath + " (Android): " + www.error);
+                    return "";
+                }
+                return www.text;
             }
-            return www.text;
         }
         else
         {
@@ -353,7 +355,7 @@ public static class CSVLoader
     public static string[] GetCSVFileLines(string filePath)
     {
         string content = ReadFileToString(filePath);
-        string[] lines = content.Split(CSV_LINE_DELIMITER);
+        string[] lines = content.TrimEnd().Split(CSV_LINE_DELIMITER);
         return lines;
     }
 
@@ -373,7 +375,7 @@ public static class CSVLoader
 
         for (int i = 0; i < rawValues.Length; i++)
         {
-            var value = rawValues[i].Replace(VALUE_GROUPING_CHAR.ToString() + VALUE_GROUPING_CHAR.ToString(), VALUE_GROUPING_CHAR.ToString());
+            var value = rawValues[i] == VALUE_GROUPING_CHAR.ToString() + VALUE_GROUPING_CHAR.ToString() ? "" : rawValues[i].Replace(VALUE_GROUPING_CHAR.ToString() + VALUE_GROUPING_CHAR.ToString(), VALUE_GROUPING_CHAR.ToString());
 
             if (value.StartsWith(VALUE_GROUPING_CHAR.ToString()))
             {

@@ -94,7 +94,8 @@ public abstract class Auction : MonoBehaviour
 	{
 		this.usersList.Clear();
 
-		for (int i = 0; i < UnityEngine.Random.Range(GENERATED_CUSTOMER_NAMES_MIN, GENERATED_CUSTOMER_NAMES_MAX + 1); i++)
+		int numberOfUsers = UnityEngine.Random.Range(GENERATED_CUSTOMER_NAMES_MIN, GENERATED_CUSTOMER_NAMES_MAX + 1);
+		for (int i = 0; i < numberOfUsers; i++)
 		{
 			this.usersList
 			    .Add(DatabaseManager.Instance.DataService

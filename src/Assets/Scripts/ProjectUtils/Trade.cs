@@ -146,6 +146,7 @@ public class Trade {
         // If this new Offer is what you are asking for, let's make a deal!
         if (IsThisOfferBetterForCustomer(this.customer.Type, this.customerOffer, counterOffer)) {
             this.deal = true;
+            this.customerOffer = counterOffer;
             return;
         }
     }

@@ -79,7 +79,6 @@ public class Game
         this.difficulty = difficulty;
         this.day = 0;
         this.cash = new SafeLong(DifficultyLevelMethods.GetStartingMoney(this.difficulty));
-        cash *= new SafeLong(2);
 
         //add initial encounter
         nextEncounterDay = EncounterGeneratorService.GenerateNextEncounterDay(day);

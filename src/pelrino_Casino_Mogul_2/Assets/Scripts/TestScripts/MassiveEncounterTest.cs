@@ -74,8 +74,8 @@ public class MassiveEncounterTest : MonoBehaviour
             }
 
         Debug.Log("Generated " + daysToTest + " days with " + encountersOccurrencies + " (" +
-            TestUtils.GetPercentage(encountersOccurrencies, daysToTest - -1) + ") encounters and average " +
-            ((float)(daysToTest - -1) / encountersOccurrencies) + " days per encounter. **IGNORING first " + -1 +
+            TestUtils.GetPercentage(encountersOccurrencies, daysToTest) + ") encounters and average " +
+            ((float)daysToTest / encountersOccurrencies) + " days per encounter. **IGNORING first " + -1 +
             " day(s) for data!**\n" + encountersDay + "\n\n");
 
         GenerateEncounter();

@@ -134,7 +134,7 @@ public class MassiveAuctionStorageTest : MonoBehaviour
                     foreach (Customer customer in auctionStorageCustomers)
                     {
                         allItemsOccurrenciesForRarity[customer.InventoryItem.Item.FinalRarity] = allItemsOccurrenciesForRarity[customer.InventoryItem.Item.FinalRarity] + 1;
-                        allItemsSumOfPriceForRarity[customer.InventoryItem.Item.FinalRarity] = allItemsSumOfPriceForRarity[customer.InventoryItem.Item.FinalRarity] + finalSoldPrice;
+                        allItemsSumOfPriceForRarity[customer.InventoryItem.Item.FinalRarity] = allItemsSumOfPriceForRarity[customer.InventoryItem.Item.FinalRarity] + finalSoldPrice * customer.InventoryItem.Item.FinalPrice / finalPrice;
                     }
 
                     soldPriceSum += finalSoldPrice;
@@ -197,9 +197,9 @@ public class MassiveAuctionStorageTest : MonoBehaviour
                 log += maximumPercentageOfSoldPricePerItemLog;
                 log += "averagePercentagePricePerItem " + TestUtils.GetPercentageString(soldPriceSum, finalPriceSum) + "\n";
                 log += "averagePercentagePricePerItemBelowThreshold " + TestUtils.GetPercentageString(percentageSoldPriceSumBelowThresholdSum, percentageFinalPriceSumBelowThresholdSum) + "\n";
-                log += "percentagePricePerItemBelowLowThresholdOccurrencies " + numberOfOccurrencesPercentageSoldPriceSumBelowThreshold + " ( " + TestUtils.GetPercentageString(numberOfOccurrencesPercentageSoldPriceSumBelowThreshold, totalItemsGenerated) + " )\n";
-                log += "percentagePricePerItemBetweenThresholdsOccurrencies " + numberOfOccurrencesPercentageSoldPriceSumBeetweenThresholds + " ( " + TestUtils.GetPercentageString(numberOfOccurrencesPercentageSoldPriceSumBeetweenThresholds, totalItemsGenerated) + " )\n";
-                log += "percentagePricePerItemAboveHighThresholdOccurrencies " + numberOfOccurrencesPercentageSoldPriceSumAboveThreshold + " ( " + TestUtils.GetPercentageString(numberOfOccurrencesPercentageSoldPriceSumAboveThreshold, totalItemsGenerated) + " )\n\n";
+                log += "percentagePricePerItemBelowLowThresholdOccurrencies " + numberOfOccurrencesPercentageSoldPriceSumBelowThreshold + " ( " + TestUtils.GetPercentageString(numberOfOccurrencesPercentageSoldPriceSumBelowThreshold, currentIteration) + " )\n";
+                log += "percentagePricePerItemBetweenThresholdsOccurrencies " + numberOfOccurrencesPercentageSoldPriceSumBeetweenThresholds + " ( " + TestUtils.GetPercentageString(numberOfOccurrencesPercentageSoldPriceSumBeetweenThresholds, currentIteration) + " )\n";
+                log += "percentagePricePerItemAboveHighThresholdOccurrencies " + numberOfOccurrencesPercentageSoldPriceSumAboveThreshold + " ( " + TestUtils.GetPercentageString(numberOfOccurrencesPercentageSoldPriceSumAboveThreshold, currentIteration) + " )\n\n";
 
                 foreach (KeyValuePair<Rarity, int> keyValuePair in allItemsOccurrenciesForRarity)
                 {
@@ -210,7 +210,7 @@ public class MassiveAuctionStorageTest : MonoBehaviour
 
                 foreach (KeyValuePair<PriceRange, int> keyValuePair in allItemsOccurrenciesForPriceRange)
                 {
-                    log += keyValuePair.Key.ToString() + "ItemCount " + keyValuePair.Value + " - ( " + TestUtils.GetPercentageString(keyValuePair.Value, totalItemsGenerated) + " )\n";
+                    log += keyValuePair.Key.ToString() + "ItemCount " + keyValuePair.Value + " - ( " + TestUtils.GetPercentageString(keyValuePair.Value, currentIteration) + " )\n";
                 }
 
                 log += "\n";
@@ -226,9 +226,9 @@ public class MassiveAuctionStorageTest : MonoBehaviour
                 logForExcel += TestUtils.GetAverage(soldPriceSum, currentIteration, true) + "\n";
                 logForExcel += TestUtils.GetPercentageString(soldPriceSum, finalPriceSum) + "\n";
                 logForExcel += TestUtils.GetPercentageString(percentageSoldPriceSumBelowThresholdSum, percentageFinalPriceSumBelowThresholdSum) + "\n";
-                logForExcel += TestUtils.GetPercentageString(numberOfOccurrencesPercentageSoldPriceSumBelowThreshold, totalItemsGenerated) + "\n";
-                logForExcel += TestUtils.GetPercentageString(numberOfOccurrencesPercentageSoldPriceSumBeetweenThresholds, totalItemsGenerated) + "\n";
-                logForExcel += TestUtils.GetPercentageString(numberOfOccurrencesPercentageSoldPriceSumAboveThreshold, totalItemsGenerated) + "\n";
+                logForExcel += TestUtils.GetPercentageString(numberOfOccurrencesPercentageSoldPriceSumBelowThreshold, currentIteration) + "\n";
+                logForExcel += TestUtils.GetPercentageString(numberOfOccurrencesPercentageSoldPriceSumBeetweenThresholds, currentIteration) + "\n";
+                logForExcel += TestUtils.GetPercentageString(numberOfOccurrencesPercentageSoldPriceSumAboveThreshold, currentIteration) + "\n";
 
                 foreach (KeyValuePair<Rarity, int> keyValuePair in allItemsOccurrenciesForRarity)
                 {
@@ -240,7 +240,7 @@ public class MassiveAuctionStorageTest : MonoBehaviour
                 foreach (KeyValuePair<PriceRange, int> keyValuePair in allItemsOccurrenciesForPriceRange)
                 {
                     logForExcel += keyValuePair.Value + "\n";
-                    logForExcel += TestUtils.GetPercentageString(keyValuePair.Value, totalItemsGenerated) + "\n";
+                    logForExcel += TestUtils.GetPercentageString(keyValuePair.Value, currentIteration) + "\n";
                 }
 
                 Debug.Log(logForExcel);

@@ -110,8 +110,9 @@ public class Player
 
 	public void ChangeReputation(int value)
 	{
+		int previousReputation = reputation;
 		reputation = Mathf.Clamp(reputation + value, ReputationLevelMethods.MINIMUM_REPUTATION_POINTS, ReputationLevelMethods.MAXIMUM_REPUTATION_POINTS);
-		OnChangeReputation?.Invoke(value);
+		OnChangeReputation?.Invoke(reputation - previousReputation);
 	}
 
 	public override string ToString()
