@@ -10,7 +10,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// Issue 3 (the text layer): LocalizationManager with its strings file in English and Italian, the language and
+// The text layer: LocalizationManager with its strings file in English and Italian, the language and
 // currency it keeps in the options, and TextService's rules as the game's own objects use them.
 [Collection("Engine")]
 public class TextTests : IDisposable
@@ -163,7 +163,7 @@ public class TextTests : IDisposable
 			texts.AddRange(Values<CustomerType>().Select(x => x.GetNameForBaloonLabel(EncounterCharacter.MICKEY)));
 			texts.AddRange(Values<CustomerType>().Select(TextService.GetEndTradeWindowTitle));
 			texts.AddRange(Values<InventoryItemTaskType>().Select(TextService.CompletedTaskTitle));
-			texts.AddRange(Values<StampType>().Select(TextService.GetStampInfoDescriptio));
+			texts.AddRange(Values<StampType>().Select(TextService.GetStampInfoDescription));
 			texts.AddRange(Values<AuctionType>().SelectMany(x => new[] { TextService.GetAuctionAdTitle(x), TextService.GetAuctionDescription(x, 3, Rarity.RARE) }));
 			texts.AddRange(Values<EndGameType>().Where(x => x != EndGameType.NONE).Select(x => TextService.GetEndGameDescription(x, 10)));
 

@@ -132,8 +132,8 @@ public static class CustomerGeneratorService {
 
     private static CustomerType GenerateCustomerType(float ratioOfSellableItemsInInventory) {
         if (ratioOfSellableItemsInInventory != 0) {
-            float sellersLaser = .05f * Random.Range(-4, 5);
-            ratioOfSellableItemsInInventory = ratioOfSellableItemsInInventory + sellersLaser;
+            float ratioVariation = .05f * Random.Range(-4, 5);
+            ratioOfSellableItemsInInventory = ratioOfSellableItemsInInventory + ratioVariation;
         }
 
         if (Utils.ProbabilityCheck(Mathf.Min(ratioOfSellableItemsInInventory, MAXIMUM_BUYER_PROBABILITY))) {

@@ -16,9 +16,9 @@ public class MassiveItemTest : MonoBehaviour
 			return;
 		}
 
-		int seed = Environment.TickCount;
+		int startTime = Environment.TickCount;
 		FameLevel[] levels = (FameLevel[])Enum.GetValues(typeof(FameLevel));
-		foreach (FameLevel q in levels)
+		foreach (FameLevel fameLevel in levels)
 		{
 			numberOfRealItem = this.numberOfIterations;
 			int iterationNumber = 0;
@@ -55,7 +55,7 @@ public class MassiveItemTest : MonoBehaviour
 			long maxCustomerPrice = 0;
 			while (iterationNumber < this.numberOfIterations)
 			{
-				Item testItem = ItemGeneratorService.GenerateNewItem(q, 0);
+				Item testItem = ItemGeneratorService.GenerateNewItem(fameLevel, 0);
 				if (testItem == null)
 				{
 					throw new UnityException("Porcoddue test con un item null!");
@@ -119,7 +119,7 @@ public class MassiveItemTest : MonoBehaviour
 					maxPriceItemDescription = testItem.ToString();
 				}
 
-				Customer customer = CustomerGeneratorService.GenerateNewCustomer(q, null, 0, false, CustomerType.SELLER);
+				Customer customer = CustomerGeneratorService.GenerateNewCustomer(fameLevel, null, 0, false, CustomerType.SELLER);
 				customer.InventoryItem = new InventoryItem(testItem);
 				CustomerGeneratorService.AssignEstimatedPriceOnCustomer(customer, DifficultyLevel.NORMAL, 0);
 
@@ -144,7 +144,7 @@ public class MassiveItemTest : MonoBehaviour
 				}
 			}
 
-			string result = "Generated " + iterationNumber + " items for progressionLevel " + q.ToString() + " (" + (int)q + ")!\n\n";
+			string result = "Generated " + iterationNumber + " items for progressionLevel " + fameLevel.ToString() + " (" + (int)fameLevel + ")!\n\n";
 			result += "counterfeitItemCount " + counterfeitItemCount + " - ( " + TestUtils.GetPercentageString(counterfeitItemCount, this.numberOfIterations) + ")\n\n";
 
 			result += "modernItemCount " + modernItemCount + " - ( " + TestUtils.GetPercentageString(modernItemCount, this.numberOfIterations) + " )\n";
@@ -233,7 +233,7 @@ public class MassiveItemTest : MonoBehaviour
 			Debug.Log(clipBoardData);
 		}
 
-		Debug.Log("Total time in ms: " + (Environment.TickCount - seed));
+		Debug.Log("Total time in ms: " + (Environment.TickCount - startTime));
 	}
 
 }

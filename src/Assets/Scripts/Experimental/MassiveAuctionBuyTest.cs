@@ -58,7 +58,7 @@ public class MassiveAuctionBuyTest : MonoBehaviour
                 long totalFinalPriceBelowLowPercentageThresholdSum = 0;
                 int paidBelowLowThresholdCount = 0;
                 int paidAboveHighThresholdCount = 0;
-                int totalPricePaidBetweenThresholds = 0;
+                int paidBetweenThresholdsCount = 0;
                 int minimumPercentagePricePerItem = int.MaxValue;
                 string minimumPercentagePricePerItemInfo = "";
                 int maximumPercentagePricePerItem = 0;
@@ -156,7 +156,7 @@ public class MassiveAuctionBuyTest : MonoBehaviour
                     }
                     else
                     {
-                        totalPricePaidBetweenThresholds++;
+                        paidBetweenThresholdsCount++;
                     }
                 }
 
@@ -180,7 +180,7 @@ public class MassiveAuctionBuyTest : MonoBehaviour
                 resultStringForLog += "averagePercentagePricePerItem " + TestUtils.GetPercentageString(totalPricePaidSum, totalFinalPriceSumForPricePaid) + "\n";
                 resultStringForLog += "averagePercentagePricePerItemBelowThreshold " + TestUtils.GetPercentageString(totalPricePaidBelowLowPercentageThresholdSum, totalFinalPriceBelowLowPercentageThresholdSum) + "\n";
                 resultStringForLog += "percentagePricePerItemBelowLowThresholdOccurrencies " + paidBelowLowThresholdCount + " ( " + TestUtils.GetPercentageString(paidBelowLowThresholdCount, numberOfIterationsDone) + " )\n";
-                resultStringForLog += "percentagePricePerItemBetweenThresholdsOccurrencies " + totalPricePaidBetweenThresholds + " ( " + TestUtils.GetPercentageString(totalPricePaidBetweenThresholds, numberOfIterationsDone) + " )\n";
+                resultStringForLog += "percentagePricePerItemBetweenThresholdsOccurrencies " + paidBetweenThresholdsCount + " ( " + TestUtils.GetPercentageString(paidBetweenThresholdsCount, numberOfIterationsDone) + " )\n";
                 resultStringForLog += "percentagePricePerItemAboveHighThresholdOccurrencies " + paidAboveHighThresholdCount + " ( " + TestUtils.GetPercentageString(paidAboveHighThresholdCount, numberOfIterationsDone) + " )\n\n";
 
                 foreach (var kvp in rarityOccurrenciesDictionaryCount)
@@ -212,7 +212,7 @@ public class MassiveAuctionBuyTest : MonoBehaviour
                 resultStringForSpreadsheet += TestUtils.GetPercentageString(totalPricePaidSum, totalFinalPriceSumForPricePaid) + "\n";
                 resultStringForSpreadsheet += TestUtils.GetPercentageString(totalPricePaidBelowLowPercentageThresholdSum, totalFinalPriceBelowLowPercentageThresholdSum) + "\n";
                 resultStringForSpreadsheet += TestUtils.GetPercentageString(paidBelowLowThresholdCount, numberOfIterationsDone) + "\n";
-                resultStringForSpreadsheet += TestUtils.GetPercentageString(totalPricePaidBetweenThresholds, numberOfIterationsDone) + "\n";
+                resultStringForSpreadsheet += TestUtils.GetPercentageString(paidBetweenThresholdsCount, numberOfIterationsDone) + "\n";
                 resultStringForSpreadsheet += TestUtils.GetPercentageString(paidAboveHighThresholdCount, numberOfIterationsDone) + "\n";
 
                 foreach (var kvp in rarityOccurrenciesDictionaryCount)

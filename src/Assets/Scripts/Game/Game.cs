@@ -90,10 +90,10 @@ public class Game
 
 
         //easter eggs
-        if ("IDDQD".Equals(this.player.Nickname.ToUpper()))
+        if (GlobalConstants.TEST_NICK_ONE.Equals(this.player.Nickname.ToUpper()))
         {
             cash = new SafeLong(500000000);
-        }else if("IDKFA".Equals(this.player.Nickname.ToUpper()))
+        }else if(GlobalConstants.TEST_NICK_TWO.Equals(this.player.Nickname.ToUpper()))
         {
             this.cash = new SafeLong(500000000);
             this.shop.ChangeShop(DatabaseManager.Instance.DataService.FindBaseShop(7));
@@ -625,13 +625,13 @@ shop.GetCustomerBonusByAdvertiser(), GetActiveEncounterEffectCustomerQueueModifi
 
                     if (itemEffect >= 0)
                     {
-                        var employeesArrayList = new List<string>();
+                        var itemNamesList = new List<string>();
                         for (int i = 1; i <= itemEffect; i++)
                         {
                             if (!shop.IsInventoryFull)
                             {
                                 InventoryItem inventoryItem = new InventoryItem(ItemGeneratorService.GenerateNewItem(FameLevel, GetActiveEncounterEffectFakeItemModifier()));
-                                employeesArrayList.Add(inventoryItem.Item.BaseItem.Name);
+                                itemNamesList.Add(inventoryItem.Item.BaseItem.Name);
                                 shop.AddInventoryItem(inventoryItem);
                             }
                             else
@@ -640,7 +640,7 @@ shop.GetCustomerBonusByAdvertiser(), GetActiveEncounterEffectCustomerQueueModifi
                             }
                         }
 
-                        itemNamesListString = string.Join(", ", employeesArrayList);
+                        itemNamesListString = string.Join(", ", itemNamesList);
                     }
                     else
                     {

@@ -40,14 +40,14 @@ public class LifetimeStats
 
 	public void Increase(GameStatType gameStatType, long value)
 	{
-		long stats = GetStats(gameStatType);
-		this.stats[gameStatType] = stats + value;
+		long currentValue = GetStats(gameStatType);
+		this.stats[gameStatType] = currentValue + value;
 	}
 
 	public void CheckAndIncrementMaximumValue(GameStatType gameStatType, long newValue)
 	{
-		long stats = GetStats(gameStatType);
-		if (newValue > stats)
+		long currentValue = GetStats(gameStatType);
+		if (newValue > currentValue)
 		{
 			this.stats[gameStatType] = newValue;
 		}
@@ -77,7 +77,7 @@ public class LifetimeStats
 
 		bool isAddingEntryToList = false;
 		bool didRemoveLastEntry = false;
-		if (trophyHallPurchased.Count < 5)
+		if (trophyHallPurchased.Count < GlobalConstants.TROPHY_HALL_SLOTS)
 		{
 			isAddingEntryToList = true;
 		}
@@ -108,7 +108,7 @@ public class LifetimeStats
 	{
 		bool isAddingEntryToList = false;
 		bool didRemoveLastEntry = false;
-		if (trophyHallSold.Count < 5)
+		if (trophyHallSold.Count < GlobalConstants.TROPHY_HALL_SLOTS)
 		{
 			isAddingEntryToList = true;
 		}

@@ -135,16 +135,16 @@ public static class PlayerSkillMethods
 	public static List<CustomerSkill> GetVisibleNPCSkillsByInsight(int insight)
 	{
 		List<CustomerSkill> result = new List<CustomerSkill>();
-		float gernadModifier = 0.45f;
+		float greedBaseModifier = 0.45f;
 		float greedModifier = 0.05f;
-		if (Utils.ProbabilityCheck(gernadModifier + greedModifier * insight))
+		if (Utils.ProbabilityCheck(greedBaseModifier + greedModifier * insight))
 		{
 			result.Add(CustomerSkill.GREED);
 		}
 
-		float collectorModifier = 0.3f;
-		float luckModifier = 0.06f;
-		if (Utils.ProbabilityCheck(collectorModifier + luckModifier * insight))
+		float collectorBaseModifier = 0.3f;
+		float collectorModifier = 0.06f;
+		if (Utils.ProbabilityCheck(collectorBaseModifier + collectorModifier * insight))
 		{
 			result.Add(CustomerSkill.COLLECTOR);
 		}

@@ -53,7 +53,7 @@ public static class RarityGeneratorService
 
     private static float GetProbabilityRange(Rarity rarity, FameLevel fameLevel)
     {
-        return GetBaseProbabilityRange(rarity) + getProgressionModifier(rarity, fameLevel);
+        return GetBaseProbabilityRange(rarity) + GetProgressionModifier(rarity, fameLevel);
     }
     
     private static float GetBaseProbabilityRange(Rarity rarity)
@@ -76,7 +76,7 @@ public static class RarityGeneratorService
         }
     }
 
-    private static float getProgressionModifier(Rarity rarity, FameLevel fameLevel)
+    private static float GetProgressionModifier(Rarity rarity, FameLevel fameLevel)
     {
         float increase = 0f;
 
@@ -109,14 +109,14 @@ public static class RarityGeneratorService
 
     public static void LogRarityRanges(FameLevel fameLevel)
     {
-        var COMMONProbability = GetProbabilityRange(Rarity.COMMON, fameLevel);
-        var UNCOMMONProbability = COMMONProbability + GetProbabilityRange(Rarity.UNCOMMON, fameLevel);
-        var RAREProbability = UNCOMMONProbability + GetProbabilityRange(Rarity.RARE, fameLevel);
-        var EPICProbability = RAREProbability + GetProbabilityRange(Rarity.EPIC, fameLevel);
-        var LEGENDARYProbability = EPICProbability + GetProbabilityRange(Rarity.LEGENDARY, fameLevel);
-        var MYTHICProbability = LEGENDARYProbability + GetProbabilityRange(Rarity.MYTHIC, fameLevel);
-        Debug.Log("Probability for level " + fameLevel + ":\ncommonProbability = " + COMMONProbability + "\nuncommonProbability = " + UNCOMMONProbability + 
-                  "\nrareProbability = " + RAREProbability + "\nepicProbability = " + EPICProbability + "\nlegendaryProbability = " + LEGENDARYProbability +
-                  "\nmythicProbability = " + MYTHICProbability);
+        var commonProbability = GetProbabilityRange(Rarity.COMMON, fameLevel);
+        var uncommonProbability = commonProbability + GetProbabilityRange(Rarity.UNCOMMON, fameLevel);
+        var rareProbability = uncommonProbability + GetProbabilityRange(Rarity.RARE, fameLevel);
+        var epicProbability = rareProbability + GetProbabilityRange(Rarity.EPIC, fameLevel);
+        var legendaryProbability = epicProbability + GetProbabilityRange(Rarity.LEGENDARY, fameLevel);
+        var mythicProbability = legendaryProbability + GetProbabilityRange(Rarity.MYTHIC, fameLevel);
+        Debug.Log("Probability for level " + fameLevel + ":\ncommonProbability = " + commonProbability + "\nuncommonProbability = " + uncommonProbability + 
+                  "\nrareProbability = " + rareProbability + "\nepicProbability = " + epicProbability + "\nlegendaryProbability = " + legendaryProbability +
+                  "\nmythicProbability = " + mythicProbability);
     }
 }

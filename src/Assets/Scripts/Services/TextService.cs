@@ -216,7 +216,7 @@ public static class TextService
 
     public static string QuickEstimateFailDescription() => GetText("quickEstimateFail");
 
-    public static string GetStampInfoDescriptio(StampType stampType)
+    public static string GetStampInfoDescription(StampType stampType)
     {
         return GetText("stampInfo" + KeySuffix(stampType));
     }

@@ -5,6 +5,6 @@ public class ItemStamp : MonoBehaviour
     public void InfoButton(int stampType)
     {
         AllWindowsCanvas.Instance.ShowGenericWindow("",
-            TextService.GetStampInfoDescriptio((StampType)stampType), true);
+            TextService.GetStampInfoDescription((StampType)stampType), true);
     }
 }

@@ -43,9 +43,9 @@ public static class TestUtils
 	public static Item GetTestItem(long finalPrice, Rarity rarity)
 	{
 		Item testItem = new Item();
-		BaseItem marone = new BaseItem();
-		marone.Rarity = rarity;
-		testItem.BaseItem = marone;
+		BaseItem baseItem = new BaseItem();
+		baseItem.Rarity = rarity;
+		testItem.BaseItem = baseItem;
 		testItem.BaseItem.YearMax = DateTime.Now.Year;
 		testItem.BaseItem.YearMin = DateTime.Now.Year - 100;
 		testItem.ProductionYear = DateTime.Now.Year;
