@@ -269,7 +269,7 @@ public class MainGameCanvas : MonoBehaviour {
                 case CustomerType.SELLER:
                 case CustomerType.PAWNER:
                     if (CurrentCustomer.InventoryItem.IdentifiedAsFake) {
-                        GameManager.Instance.Game.Player.ChangeReputation(-10);
+                        GameManager.Instance.Game.Player.ChangeReputation(ReputationLevelMethods.REP_CHANGE_BUY_FAKE_RECOGNIZED);
                     }
                     if (CurrentCustomer.Type == CustomerType.PAWNER) {
                         GameManager.Instance.Game.PawnStarted(
@@ -282,7 +282,7 @@ public class MainGameCanvas : MonoBehaviour {
                     break;
                 case CustomerType.BUYER:
                     if (CurrentCustomer.InventoryItem.Item.Fake) {
-                        GameManager.Instance.Game.Player.ChangeReputation(CurrentCustomer.InventoryItem.IdentifiedAsFake ? -5 : -2);
+                        GameManager.Instance.Game.Player.ChangeReputation(CurrentCustomer.InventoryItem.IdentifiedAsFake ? ReputationLevelMethods.REP_CHANGE_SELL_FAKE_NOT_RECOGNIZED_BY_CUSTOMER : ReputationLevelMethods.REP_CHANGE_SELL_FAKE_NOT_RECOGNIZED);
                     }
                     GameManager.Instance.Game.Sell(CurrentCustomer.InventoryItem, trade.CustomerOffer);
                     break;

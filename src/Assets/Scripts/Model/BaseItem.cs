@@ -32,7 +32,7 @@ public class BaseItem
         {
             // If YearMax value is (custom) 3000 and I have NOT generated/updated db,
             // set YearMax by assigning the system year
-            if (yearMax == 3000 && !DatabaseManager.Instance.GetIsGenerateDatabase())
+            if (yearMax == CSVLoader.MAX_YEAR_USE_CURRENT_YEAR && !DatabaseManager.Instance.GetIsGenerateDatabase())
             {
                 yearMax = DateTime.Now.Year;
             }

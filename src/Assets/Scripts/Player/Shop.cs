@@ -297,7 +297,7 @@ public class Shop
 
         int existing = GetEmployeeListByType(employeeType).Count;
 
-        int max = employeeType.IsActive() ? 3 : 1;
+        int max = employeeType.IsActive() ? GlobalConstants.MAXIMUM_ACTIVE_EMPLOYEES : GlobalConstants.MAXIMUM_PASSIVE_EMPLOYEES;
 
         return existing < max;
     }

@@ -207,7 +207,7 @@ public static class ItemGeneratorService
     
     private static void AssignYears(Item newItem, bool isStartingItem, FameLevel fameLevel)
     {
-        // Step 1: Extract range of years
+        // Extract range of years
         int yearMin = newItem.BaseItem.YearMin;
         if (newItem.HasContext && newItem.Context.YearMin > yearMin)
         {
@@ -230,7 +230,7 @@ public static class ItemGeneratorService
             throw new UnityException("Dating extraction: invalid year range");
         }
 
-        // Step 2: Choose year index
+        // Choose year index
         int yearMinTemp = yearMin;
         if (isStartingItem)
         {
@@ -306,7 +306,7 @@ public static class ItemGeneratorService
     {
         float randomValue = Random.value;
         int yearSlot = GetRandomYearSlot(fameLevel);
-        if (yearMax - yearMin + 1 < 4)
+        if (yearMax - yearMin + 1 < NUMBER_OF_YEAR_SLOTS)
         {
             int randomYear = yearMin + (yearSlot - 1);
             if(randomYear > yearMax){
@@ -314,7 +314,7 @@ public static class ItemGeneratorService
             }            
             return randomYear;
         }
-        float yearSlotWidth = (yearMax - yearMin + 1) / 4.0f;
+        float yearSlotWidth = (yearMax - yearMin + 1) / (float)NUMBER_OF_YEAR_SLOTS;
         int tempYearMin = Mathf.FloorToInt(yearMin + (yearSlotWidth * (yearSlot - 1)));
         int tempYearMax = 0;
         if (yearSlot == NUMBER_OF_YEAR_SLOTS)

@@ -15,8 +15,8 @@ public class PlayerReputationDisplay : MonoBehaviour
         reputationLevelName1.text = ReputationLevelMethods.GetName(reputationLevel);
         reputationLevelName2.text = reputationLevelName1.text;
 
-        reputationLevelSlider.minValue = 1;
-        reputationLevelSlider.maxValue = 100;
+        reputationLevelSlider.minValue = ReputationLevelMethods.MINIMUM_REPUTATION_POINTS;
+        reputationLevelSlider.maxValue = ReputationLevelMethods.MAXIMUM_REPUTATION_POINTS;
         reputationLevelSlider.value = reputationPoints;
     }
 }

@@ -127,7 +127,7 @@ public class InventoryItem
     public bool QuickEstimate()
     {
         quickEstimateUsed = true;
-        var quickEstimatedPrice = Utils.EstimatePriceForItem(item.FinalPrice, item.FinalRarity, 8, false);
+        var quickEstimatedPrice = Utils.EstimatePriceForItem(item.FinalPrice, item.FinalRarity, EmployeeTypeMethods.EXPERT_QUICK_ESTIMATE_COMPETENCE, false);
         if(quickEstimatedPrice <= 0)
         {
             return false;
@@ -182,7 +182,7 @@ public class InventoryItem
         identifiedAsFake = true;
         forgedByForger = true;
         Estimate(competence, false);
-        var changeValue = System.Convert.ToInt64(Mathf.Ceil((item.FinalPrice - finalPriceBefore) * 0.3f));
+        var changeValue = System.Convert.ToInt64(Mathf.Ceil((item.FinalPrice - finalPriceBefore) * EmployeeTypeMethods.FORGE_COST_PERCENTAGE));
         GameManager.Instance.Game.PayForShop(changeValue);
         paid += changeValue;
         return changeValue;

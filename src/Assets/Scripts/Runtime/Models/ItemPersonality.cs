@@ -19,7 +19,7 @@ public class ItemPersonality
     {
         get
         {
-            if (yearMax == 3000 && !DatabaseManager.Instance.GetIsGenerateDatabase())
+            if (yearMax == CSVLoader.MAX_YEAR_USE_CURRENT_YEAR && !DatabaseManager.Instance.GetIsGenerateDatabase())
             {
                 yearMax = System.DateTime.Now.Year;
             }
