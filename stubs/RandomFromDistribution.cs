@@ -1,4 +1,4 @@
-// Replacement for the outside script RandomFromDistribution (not in the first commit): random draws that
+// Replacement for the outside script RandomFromDistribution: random draws that
 // follow a distribution, written from its callers, on UnityEngine.Random.
 using System;
 using System.Collections.Generic;

@@ -9,7 +9,7 @@ using Xunit;
 using Object = UnityEngine.Object;
 using Random = UnityEngine.Random;
 
-// Issue 6: AssetBundleManager (the sprites the files ask for, the customer appearance ranges) and MusicManager (the
+// AssetBundleManager (the sprites the files ask for, the customer appearance ranges) and MusicManager (the
 // music of the moment, at the options' volume), through CustomerGeneratorService, ItemAsset, ShopAsset, Game,
 // AuctionCanvas's music calls, EndGameCanvas, CreditsCanvas and VolumeRegulator.
 [Collection("Engine")]

@@ -9,7 +9,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// Issue 5 (DatabaseManager and the game data): the database generated from the CSV files by the editor path, the
+// DatabaseManager and the game data: the database generated from the CSV files by the editor path, the
 // shipped one loaded back by the release path (with its hash check), and what the game needs from the data.
 [Collection("Engine")]
 public class DatabaseTests : IDisposable

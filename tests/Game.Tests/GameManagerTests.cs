@@ -8,7 +8,7 @@ using Xunit;
 using Object = UnityEngine.Object;
 using Random = UnityEngine.Random;
 
-// Issue 5 (GameManager and LevelManager): a game started, stepped day by day, saved, continued and ended through
+// GameManager and LevelManager: a game started, stepped day by day, saved, continued and ended through
 // GameManager, with the lifetime statistics it keeps beside the game.
 [Collection("Engine")]
 public class GameManagerTests : IDisposable

@@ -8,7 +8,7 @@ using Xunit;
 using Object = UnityEngine.Object;
 using Random = UnityEngine.Random;
 
-// Issue 4: Customer and Employee, the enums they use and their *Methods, through Trade, CustomerGeneratorService,
+// Customer and Employee, the enums they use and their *Methods, through Trade, CustomerGeneratorService,
 // ConditionMethods, Shop and Game.
 [Collection("Engine")]
 public class ModelTests : IDisposable

@@ -11,8 +11,8 @@ using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// Issue 7: the main game's scene parts (MainGameDirector, CustomerQueue, DialogueManager, ChoiceButton) driven through
-// the first commit's canvases and windows, on a scene wired here as the editor would; the animation events the
+// The main game's scene parts (MainGameDirector, CustomerQueue, DialogueManager, ChoiceButton) driven through
+// the game's canvases and windows, on a scene wired here as the editor would; the animation events the
 // Animator would raise are sent by name.
 [Collection("Engine")]
 public class SceneTests : IDisposable
